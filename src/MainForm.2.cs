@@ -787,5 +787,159 @@ namespace MPlayer_FormVer {
             this.LineInCarinfoIcon();
         }
 
+        private void LanguageMenuItem_DropDownOpening(object sender, EventArgs e) {
+            foreach (ToolStripMenuItem item in languageMenuItem.DropDownItems) {
+                item.Checked = new System.Globalization.CultureInfo((string)item.Tag).LCID == Thread.CurrentThread.CurrentUICulture.LCID;
+            }
+        }
+        private void LanguageItem_Click(object sender, EventArgs e) {
+            if (SetLanguage((string)((ToolStripMenuItem)sender).Tag)) RestartApp();
+        }
+        private void SpeedUnitItem_Click(object sender, EventArgs e) {
+            if (SetSpeedUnit(Convert.ToInt32(((ToolStripMenuItem)sender).Tag))) RestartApp();
+        }
+
+        /// <summary>
+        /// 着脱可能ドライブをドライブ一覧に入れる
+        /// </summary>
+        private void RegisterChangeNotify() {
+            comboBox_Drives.Items.Clear();
+            foreach (var drive in DriveInfo.GetDrives().Where(d => d.DriveType == DriveType.Removable && d.IsReady)) {
+                comboBox_Drives.Items.Add(drive.Name.TrimEnd('\\') + " (Removable)");
+            }
+        }
+
+        /// <summary>
+        /// ドライブの抜き差しで一覧を更新し、画面ロックで再生を一時停止する
+        /// </summary>
+        public bool PreFilterMessage(ref Message m) {
+            if (m.Msg == WM_DEVICECHANGE) {
+                RegisterChangeNotify();
+            } else if (m.Msg == WM_WTSSESSION_CHANGE && m.WParam.ToInt32() == WTS_SESSION_LOCK) {
+                player?.Pause();
+            }
+            return false;
+        }
+
+        private void RegistTimer() {
+            sliderTimer.Tick += SliderTimer_Tick;
+        }
+
+        private void CtrlTimer(TimerActions action) {
+            if (action == TimerActions.TIMER_START) sliderTimer.Start();
+            else sliderTimer.Stop();
+        }
+
+        /// <summary>
+        /// CED 1サンプルあたりの動画の長さ (ms)
+        /// </summary>
+        private double GetCEDInterval(double mediaLength, int count) {
+            return mediaLength * 1000 / count;
+        }
+
+        /// <summary>
+        /// 再生位置にトラックバー・時刻・チャート・メーター・地図を合わせる
+        /// </summary>
+        private void SliderTimer_Tick(object sender, EventArgs e) {
+            if (player.PlayState == VideoPlayer.PLAYSTATE.UNLOAD) return;
+            player.CheckMediaEnd();
+            var position = player.CurrentPosition * 1000;
+            if (trackBarIsAuto) trackBarPlayPosition.Value = Math.Min((int)position, trackBarPlayPosition.Maximum);
+            SetTimeDisplay(position, mediaLength);
+            if (chartData.Length == 0) return;
+
+            var index = (int)Math.Max(0, Math.Min(chartData.Length - 1, position / GetCEDInterval(mediaLength, chartData.Length)));
+            if (index == chartIndex) return;
+            chartIndex = index;
+            MoveLineOnChartPosition(index);
+            SetLabelInfo(chartData[index]);
+            DrawSpeedMeter(chartData[index].Speed);
+            if (panelScope.Visible) DrawScope(index);
+            DrawCarInfoIcon(chartData[index]);
+            if (mapWindow != null && !mapWindow.IsDisposed && locationData.Length > index) {
+                Maps.MoveCurrentMarker(locationData[index], mapWindow.Browser);
+            }
+        }
+
+        private void TrackBarPlayPosition_MouseDown(object sender, MouseEventArgs e) {
+            trackBarIsAuto = false;
+        }
+        private void TrackBarPlayPosition_MouseUp(object sender, MouseEventArgs e) {
+            player.CurrentPosition = trackBarPlayPosition.Value / 1000.0;
+            trackBarIsAuto = true;
+        }
+
+        /// <summary>
+        /// 再生ファイルが変わったら CED を読み込み、プレイリストの行を選ぶ
+        /// </summary>
+        private void WMP_MediaChange(object sender, EventArgs e) {
+            if (player.CurrentFile != previousFilePath) {
+                GettDataOfCurrentCED(player.CurrentFile);
+                previousFilePath = player.CurrentFile;
+                chartIndex = -1;
+            }
+            mediaLength = player.Duration;
+            trackBarPlayPosition.Maximum = (int)(mediaLength * 1000);
+            AttachPictureboxToWindow(false);
+            playlistWindow.FileList.ClearSelection();
+            if (player.CurrentIndex < playlistWindow.FileList.Rows.Count) {
+                playlistWindow.FileList.Rows[player.CurrentIndex].Selected = true;
+            }
+        }
+
+        private void WMP_StatusChange(object sender, EventArgs e) {
+            label_PlayState.Text = player.PlayState.ToString();
+        }
+
+        private void MediaErrorOccured(object sender, ErrorEventArgs e) {
+            Log.Write("MediaErrorOccured {0}", e.GetException());
+            label_PlayState.Text = Properties.Resources.STRING_NO_FILE;
+        }
+
+        private void WMP_DoubleClicked(object sender, EventArgs e) {
+            WindowState = WindowState == FormWindowState.Maximized ? FormWindowState.Normal : FormWindowState.Maximized;
+        }
+
+        private void ButtonPlay_Click(object sender, EventArgs e) {
+            if (player.PlayState == VideoPlayer.PLAYSTATE.PLAYING) player.Pause();
+            else player.Play();
+        }
+
+        private void Button_Stop_Click(object sender, EventArgs e) {
+            player.Stop();
+        }
+
+        /// <summary>
+        /// 再生速度を 1/2, 1, 2, 4, 8, 16 倍の順に切り替える
+        /// </summary>
+        private void ButtonSpeed_Click(object sender, EventArgs e) {
+            multiply = (multiply + 1) % btSpeed.Length;
+            playbackSpeed = Math.Pow(2, multiply - 1);
+            buttonSpeed.Image = btSpeed[multiply];
+            buttonSpeed.Text = "x" + playbackSpeed;
+            player.Rate = playbackSpeed;
+        }
+        private void ButtonSpeed_MouseDown(object sender, MouseEventArgs e) {
+            buttonSpeed.Image = btSpeed_Press[multiply];
+        }
+        private void ButtonSpeed_MouseUp(object sender, MouseEventArgs e) {
+            buttonSpeed.Image = btSpeed[multiply];
+        }
+
+        private void ButtonShowMap_Click(object sender, EventArgs e) {
+            ShowMapPanel();
+        }
+        private void ButtonScale_Click(object sender, EventArgs e) {
+            ChangeScopeMaxValue();
+        }
+
+        /// <summary>
+        /// 再生を止めて画像を動画の場所に表示
+        /// </summary>
+        public void ShowPicture(string path) {
+            player.Stop();
+            picWindow.LoadImage(path);
+            AttachPictureboxToWindow(true);
+        }
     }
 }

@@ -10,6 +10,7 @@ using MPlayer_FormVer;
 using MPlayer_FormVer.DataClass;
 using MPlayer_FormVer.DataProcessing;
 using MPlayer_FormVer.ChildForms;
+using MPlayer_FormVer.Drawling;
 using System.Globalization;
 using System.Threading;
 using WMPLib;
@@ -79,6 +80,59 @@ namespace MPlayer_FormVer
         {
             Interval = 20,
         };
+
+        /// <summary>このプロセスのメインウィンドウ</summary>
+        static MainForm mainForm;
+        public static MainForm Instance => mainForm;
+        /// <summary>settings.xml とログを置くアプリのフォルダ</summary>
+        public string AppFilesPath { get; private set; }
+        /// <summary>DPI を打ち消すフォント倍率</summary>
+        float FontMulti;
+        public XmlParser.Settings Settings => settings;
+
+        static LogWriter log, stdLog;
+        public static LogWriter Log => log;
+        public static LogWriter StdLog => stdLog;
+
+        /// <summary>地図に渡すマーカー画像 (Base64)</summary>
+        public List<string> CurrentMarkers, CurrentMarker_Disable, EventMarkerB64;
+        public string FileStartMarkerB64;
+
+        internal VideoPlayer player;
+        internal PlayListWindow playlistWindow;
+        internal MapWindow mapWindow;
+        internal PictureWindow picWindow;
+        Bitmap speedNeedleBmp;
+        string baseFolder;
+        bool isCarInfoDisplaying;
+        /// <summary>再生中の動画の長さ (秒)</summary>
+        double mediaLength;
+        /// <summary>チャートに表示中のサンプル番号</summary>
+        int chartIndex = -1;
+
+        /// <summary>待機ダイアログとワーカースレッドで共有するフラグ</summary>
+        volatile bool isLoadWaiting, LoadWaitingActivate, isLoadWaitingMsg;
+        string LoadWaitingMsg;
+        /// <summary>FileTreat が {0} = 件数, {1} = 総数 で整形する待機メッセージ</summary>
+        public string LoadWaitingSaveMsg;
+
+        public FileVersionInfo Version => version;
+
+        enum TimerActions { TIMER_START, TIMER_STOP }
+
+        const int WM_DEVICECHANGE = 0x0219;
+        const int WM_WTSSESSION_CHANGE = 0x02B1;
+        const int WTS_SESSION_LOCK = 7;
+
+        [DllImport("wtsapi32.dll", SetLastError = true)]
+        static extern bool WTSRegisterSessionNotification(IntPtr hWnd, int dwFlags);
+
+        [DllImport("wtsapi32.dll", SetLastError = true)]
+        static extern bool WTSUnRegisterSessionNotification(IntPtr hWnd);
+
+        [DllImport("mpr.dll", SetLastError = true)]
+        static extern int WNetGetConnection(string localName, System.Text.StringBuilder remoteName, ref int length);
+
         public MainForm(string locale = null)
         {
             InitializeComponent();
