@@ -102,7 +102,7 @@ namespace MPlayer_FormVer
                 Text = "----/--/-- --:--:--", Location = new System.Drawing.Point(184, 10) };
             this.label_PlayState = new System.Windows.Forms.Label { Name = "label_PlayState", AutoSize = true,
                 Location = new System.Drawing.Point(340, 10) };
-            this.panelInfo = new System.Windows.Forms.Panel { Name = "panelInfo",
+            this.panelInfo = new System.Windows.Forms.FlowLayoutPanel { Name = "panelInfo",
                 Dock = System.Windows.Forms.DockStyle.Top, Height = 20 };
             this.label3 = new System.Windows.Forms.Label { Name = "label3", Text = "GX" };
             this.labelGXInfo = new System.Windows.Forms.Label { Name = "labelGXInfo" };
@@ -175,12 +175,9 @@ namespace MPlayer_FormVer
             this.panelInfo.Controls.AddRange(new System.Windows.Forms.Control[] {
             this.label3, this.labelGXInfo, this.label2, this.labelGYInfo,
             this.label1, this.labelGZInfo, this.labelSpeedInfo});
-            int x = 4;
             foreach (System.Windows.Forms.Control label in this.panelInfo.Controls)
             {
                 label.AutoSize = true;
-                label.Location = new System.Drawing.Point(x, 3);
-                x += label.Text.Length > 0 ? 26 : 70;
             }
             this.chartAccel.Controls.Add(this.lineOnChart);
             this.panelSpeedMeter.Controls.Add(this.picBoxSpeedMeter);
@@ -216,7 +213,8 @@ namespace MPlayer_FormVer
         internal System.Windows.Forms.ComboBox comboBox_Drives;
         internal System.Windows.Forms.StatusStrip statusStrip1;
         internal System.Windows.Forms.ToolStripStatusLabel labelDCFNo;
-        internal System.Windows.Forms.Panel panel_MediaPlayer, panelBottom, panelControls, panelInfo,
+        internal System.Windows.Forms.FlowLayoutPanel panelInfo;
+        internal System.Windows.Forms.Panel panel_MediaPlayer, panelBottom, panelControls,
             panelSpeedMeter, panelScope, panelMap, panelButtonMap;
         internal System.Windows.Forms.PictureBox picCIWkLOn, picCIWkLOff, picCIWkROn, picCIWkROff,
             picCIBrkOn, picCIBrkOff, picCIBakOn, picCIBakOff, picBoxSpeedMeter, picboxScope;

@@ -1,44 +1,31 @@
 // Stand-in for System.Windows.Forms.WebBrowser: Mono's WebBrowser has no HTML engine and reports
-// IsBusy for ever. This plain control only keeps the page text and records script calls.
+// IsBusy for ever. This plain control only keeps the page text and records the script calls.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-namespace MPlayer_FormVer
-{
-    /// <summary>HTML エンジンを持たない WebBrowser の代用品</summary>
-    public class WebBrowser : Control
-    {
+namespace MPlayer_FormVer {
+    public class WebBrowser : Control {
         private string documentText = string.Empty;
 
-        /// <summary>Page text; setting it makes Url about:blank</summary>
-        public string DocumentText
-        {
+        /// <summary>page text; setting it makes Url about:blank</summary>
+        public string DocumentText {
             get { return documentText; }
-            set { documentText = value ?? string.Empty; Url = new Uri("about:blank"); }
+            set { documentText = value; Url = new Uri("about:blank"); }
         }
-        public Uri Url { get; set; } = new Uri("about:blank");
-        public bool IsBusy { get { return false; } }
-        public WebBrowserReadyState ReadyState { get { return WebBrowserReadyState.Complete; } }
+        public Uri Url { get; private set; } = new Uri("about:blank");
+        public bool IsBusy => false;
+        public WebBrowserReadyState ReadyState => WebBrowserReadyState.Complete;
         public object ObjectForScripting { get; set; }
         public ScriptDocument Document { get; } = new ScriptDocument();
     }
 
-    /// <summary>Records InvokeScript calls so tests can read them</summary>
-    public class ScriptDocument
-    {
-        /// <summary>One recorded call</summary>
-        public class Call
-        {
-            public string Name;
-            public object[] Args;
-        }
+    /// <summary>records each InvokeScript call</summary>
+    public class ScriptDocument {
+        public List<KeyValuePair<string, object[]>> Calls { get; } = new List<KeyValuePair<string, object[]>>();
 
-        public List<Call> Calls { get; } = new List<Call>();
-
-        public object InvokeScript(string name, object[] args)
-        {
-            Calls.Add(new Call { Name = name, Args = args });
+        public object InvokeScript(string name, object[] args) {
+            Calls.Add(new KeyValuePair<string, object[]>(name, args));
             return null;
         }
     }

@@ -70,8 +70,8 @@ namespace MPlayer_FormVer.Tests {
             form.ShowMapPanel();
             LoadFolder();
             var calls = form.mapWindow.Browser.Document.Calls;
-            Assert.Contains(calls, c => c.Name == "AddRoute" && ((string)c.Args[0]).Contains("[139.5,35.5],[139.6,35.6],[139.7,35.7]"));
-            Assert.Equal(new object[] { 0, 1 }, calls.Where(c => c.Name == "AddMarker" && (string)c.Args[3] == "event").Select(c => c.Args[4]));
+            Assert.Contains(calls, c => c.Key == "AddRoute" && ((string)c.Value[0]).Contains("[139.5,35.5],[139.6,35.6],[139.7,35.7]"));
+            Assert.Equal(new object[] { 0, 1 }, calls.Where(c => c.Key == "AddMarker" && (string)c.Value[3] == "event").Select(c => c.Value[4]));
         }
 
         [Fact]
