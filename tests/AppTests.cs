@@ -69,6 +69,7 @@ namespace MPlayer_FormVer.Tests {
             var form = NewForm();
             form.ShowMapPanel();
             LoadFolder();
+            Assert.Contains(form.Settings.OpenLayersTileURL, form.mapWindow.Browser.DocumentText);
             var calls = form.mapWindow.Browser.Document.Calls;
             Assert.Contains(calls, c => c.Key == "AddRoute" && ((string)c.Value[0]).Contains("[139.5,35.5],[139.6,35.6],[139.7,35.7]"));
             Assert.Equal(new object[] { 0, 1 }, calls.Where(c => c.Key == "AddMarker" && (string)c.Value[3] == "event").Select(c => c.Value[4]));

@@ -77,6 +77,13 @@ namespace MPlayer_FormVer.Tests {
         }
 
         [Fact]
+        public void TheSpeedButtonStepsTheRateAndWrapsAround() {
+            var form = LoadFolder();
+            var rates = Enumerable.Range(0, 6).Select(i => { form.buttonSpeed.PerformClick(); return form.player.Rate; });
+            Assert.Equal(new[] { 2.0, 4, 8, 16, 0.5, 1 }, rates);
+        }
+
+        [Fact]
         public void AnUnreadableVideoShowsNoFile() {
             var form = NewForm();
             File.WriteAllText(PathOf("X.MP4"), "not a video");
