@@ -32,7 +32,6 @@ namespace System.Windows.Forms.DataVisualization.Charting
         bool enabled = true;
         internal Chart Owner;
         public Series() => Points = new ChartItems<DataPoint>(p => Owner?.Invalidate());
-        public string Name { get; set; }
         public Color Color { get; set; }
         public AxisType YAxisType { get; set; }
         public ChartItems<DataPoint> Points { get; }

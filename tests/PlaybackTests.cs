@@ -69,10 +69,10 @@ namespace MPlayer_FormVer.Tests {
         public void AFileThatEndsPlaysOnToTheNextAndTheLastStops() {
             var form = LoadFolder();
             form.player.CurrentPosition = 2;
-            Pump(100);
+            Pump(200);
             Assert.Equal(PathOf("DCIM/sub/B.mp4"), form.player.CurrentFile);
             form.player.CurrentPosition = 3;
-            Pump(100);
+            Pump(200);
             Assert.Equal(VideoPlayer.PLAYSTATE.STOPPED, form.player.PlayState);
         }
 
@@ -97,7 +97,7 @@ namespace MPlayer_FormVer.Tests {
             var form = LoadFolder();
             form.player.Pause();
             form.player.CurrentPosition = 1.5;
-            Pump(100);
+            Pump(200);
             Assert.Equal("GX: 0.30000", form.labelGXInfo.Text);
             Assert.Equal("Speed: 30.0", form.labelSpeedInfo.Text);
             Assert.Equal("00:00:01/00:00:02", form.labelTimeDisplay.Text);

@@ -54,9 +54,8 @@ namespace MPlayer_FormVer.Drawling
             chart.ChartAreas.Add(area);
             chart.ForeColor = Color.White;
             chart.Series.Clear();
-            string[] ids = { "GX", "GY", "GZ", "Speed" };
             for (int i = 0; i < 4; i++)
-                chart.Series.Add(new Series { Name = ids[i], Color = Colors[i], YAxisType = (AxisType)(i / 3) });
+                chart.Series.Add(new Series { Color = Colors[i], YAxisType = (AxisType)(i / 3) });
             for (int i = 0; i < labels.Count && i < 7; i++)
                 labels[i].ForeColor = Colors[i % 4];
             if (!chart.Controls.Contains(line)) chart.Controls.Add(line);
