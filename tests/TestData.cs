@@ -4,6 +4,7 @@ using System.Drawing.Imaging;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -100,7 +101,9 @@ namespace MPlayer_FormVer.Tests {
             return BitConverter.GetBytes(value).Reverse().ToArray();
         }
 
+        /// <summary>A window of an earlier test must not tick during a later one</summary>
         public void Dispose() {
+            if (Form != null) ((System.Windows.Forms.Timer)typeof(MainForm).GetField("sliderTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form)).Stop();
             Form?.playlistWindow.CancelThumbs();
             Form?.playlistWindow.Dispose();
             Form?.Dispose();
