@@ -326,7 +326,9 @@ namespace MPlayer_FormVer {
                                     var str = ((int)speed).ToString();
                                     var strSize = g.MeasureString(str, font);
                                     g.DrawString(str, font, Brushes.White, new Point((int)((speedVal.Width - strSize.Width) / 2), (int)((speedVal.Height - strSize.Height)/ 2) + 1));
+                                    var previous = picBoxSpeedMeter.Image;
                                     picBoxSpeedMeter.Image = ImageProcess.OverlayBmp(meterBmps, new[] { rotatedNeedle, speedVal });
+                                    previous?.Dispose();
                                 }
                             }
                         }
@@ -379,7 +381,9 @@ namespace MPlayer_FormVer {
         /// </summary>
         /// <param name="index"></param>
         private void DrawScope(int index) {
+            var previous = picboxScope.Image;
             picboxScope.Image = ImageProcess.GetScopeImage(chartData, index, scopeMaxValue, picboxScope.Size);            
+            previous?.Dispose();
         }
 
         /// <summary>
@@ -669,12 +673,13 @@ namespace MPlayer_FormVer {
                 // Writing to the Windows event log can throw, for example without permission to
                 // use the source. That error is shown in a message box instead of being raised
                 // again.
-                var eventLog = new EventLog("Application");
-                eventLog.Source = "Application Error";
-                if (e != null) {
-                    msg += e.ToString() + "\n\n";
+                using (var eventLog = new EventLog("Application")) {
+                    eventLog.Source = "Application Error";
+                    if (e != null) {
+                        msg += e.ToString() + "\n\n";
+                    }
+                    eventLog.WriteEntry(msg, EventLogEntryType.Error, 1000);
                 }
-                eventLog.WriteEntry(msg, EventLogEntryType.Information, 1000);
             }
             catch (Exception eL) {
                 MessageBox.Show(string.Format("EventLog例外発生:{0} {1} {2} e:{3}",

@@ -397,7 +397,7 @@ namespace MPlayer_FormVer
             if (!WTSRegisterSessionNotification(Handle, 0))
             {
                 var err = Marshal.GetLastWin32Error();
-                Marshal.ThrowExceptionForHR(err);
+                throw new Win32Exception(err);
             }
         }
 
@@ -590,7 +590,7 @@ namespace MPlayer_FormVer
                 do
                 {
                     Application.DoEvents();
-                } while (mapWindow.Browser.IsBusy && mapWindow.Browser.ReadyState != WebBrowserReadyState.Complete);
+                } while (mapWindow.Browser.IsBusy || mapWindow.Browser.ReadyState != WebBrowserReadyState.Complete);
             }
             catch (Exception e)
             {
@@ -614,16 +614,11 @@ namespace MPlayer_FormVer
         }
 
         /// <summary>
-        /// This runs on a worker thread. The isLoadWaiting guard keeps a second dialog from
-        /// starting. Messages and activation requests come in through flags that are polled every
-        /// 50 ms.
+        /// This runs on a worker thread. Messages and activation requests come in through flags
+        /// that are polled every 50 ms.
         /// </summary>
         void BGLoadWaiting(object sender, DoWorkEventArgs e)
         {
-            if (isLoadWaiting == true) return;
-
-            isLoadWaiting = true;
-
             WaitingDlg waitingDlg = new WaitingDlg();
             waitingDlg.Show();
             waitingDlg.Refresh();
@@ -654,6 +649,12 @@ namespace MPlayer_FormVer
 
         public void StartLoadWaiting()
         {
+            // The isLoadWaiting guard keeps a second dialog from starting. It is set here, before
+            // the worker runs, so a StopLoadWaiting that comes first still ends the dialog.
+            if (isLoadWaiting == true) return;
+
+            isLoadWaiting = true;
+
             BackgroundWorkerCulture workerWait = 
                 new BackgroundWorkerCulture(System.Threading.Thread.CurrentThread.CurrentCulture, System.Threading.Thread.CurrentThread.CurrentUICulture);
             workerWait.WorkerSupportsCancellation = true;
@@ -669,10 +670,6 @@ namespace MPlayer_FormVer
 
         public void StopLoadWaiting()
         {
-            // If the worker has not yet set isLoadWaiting, the short wait gives it time to start.
-            // Otherwise the flag could be cleared first and the loop would then never end.
-            if (isLoadWaiting == false) Thread.Sleep(100);
-
             // The message and flag are set before the stop, so a pending text update does not
             // survive into the next run.
             SetLoadWaitingMsg("");

@@ -96,7 +96,7 @@ namespace MPlayer_FormVer{
 				}else{
 					// Major 6 covers Vista (6.0) and Windows 7 (6.1), which get DSP; 6.2 and
 					// later, and any major above 6, fall to WMP.
-					if (Environment.OSVersion.Version.Minor < 2)
+					if (Environment.OSVersion.Version.Major == 6 && Environment.OSVersion.Version.Minor < 2)
 						mode = 0;
 					else
 						mode = 1;
