@@ -104,11 +104,11 @@ namespace MPlayer_FormVer
                 Location = new System.Drawing.Point(340, 10) };
             this.panelInfo = new System.Windows.Forms.FlowLayoutPanel { Name = "panelInfo",
                 Dock = System.Windows.Forms.DockStyle.Top, Height = 20 };
-            this.label3 = new System.Windows.Forms.Label { Name = "label3", Text = "GX" };
+            this.labelGXLegend = new System.Windows.Forms.Label { Name = "labelGXLegend", Text = "GX" };
             this.labelGXInfo = new System.Windows.Forms.Label { Name = "labelGXInfo" };
-            this.label2 = new System.Windows.Forms.Label { Name = "label2", Text = "GY" };
+            this.labelGYLegend = new System.Windows.Forms.Label { Name = "labelGYLegend", Text = "GY" };
             this.labelGYInfo = new System.Windows.Forms.Label { Name = "labelGYInfo" };
-            this.label1 = new System.Windows.Forms.Label { Name = "label1", Text = "GZ" };
+            this.labelGZLegend = new System.Windows.Forms.Label { Name = "labelGZLegend", Text = "GZ" };
             this.labelGZInfo = new System.Windows.Forms.Label { Name = "labelGZInfo" };
             this.labelSpeedInfo = new System.Windows.Forms.Label { Name = "labelSpeedInfo" };
             this.chartAccel = new System.Windows.Forms.DataVisualization.Charting.Chart { Name = "chartAccel",
@@ -120,13 +120,13 @@ namespace MPlayer_FormVer
             this.picBoxSpeedMeter = new System.Windows.Forms.PictureBox { Name = "picBoxSpeedMeter",
                 SizeMode = System.Windows.Forms.PictureBoxSizeMode.Normal,
                 Size = new System.Drawing.Size(180, 180) };
-            this.splitter1 = new System.Windows.Forms.Splitter { Name = "splitter1", Dock = System.Windows.Forms.DockStyle.Right };
+            this.splitterSpeedMeter = new System.Windows.Forms.Splitter { Name = "splitterSpeedMeter", Dock = System.Windows.Forms.DockStyle.Right };
             this.panelScope = new System.Windows.Forms.Panel { Name = "panelScope",
                 Dock = System.Windows.Forms.DockStyle.Right, Width = 190 };
             this.picboxScope = new System.Windows.Forms.PictureBox { Name = "picboxScope", Dock = System.Windows.Forms.DockStyle.Fill };
             this.buttonScale = new System.Windows.Forms.Button { Name = "buttonScale", Text = "0.5G",
                 Dock = System.Windows.Forms.DockStyle.Bottom };
-            this.splitter2 = new System.Windows.Forms.Splitter { Name = "splitter2", Dock = System.Windows.Forms.DockStyle.Right };
+            this.splitterScope = new System.Windows.Forms.Splitter { Name = "splitterScope", Dock = System.Windows.Forms.DockStyle.Right };
             this.panelMap = new System.Windows.Forms.Panel { Name = "panelMap",
                 Dock = System.Windows.Forms.DockStyle.Right, Width = 420 };
             this.splitterMap = new System.Windows.Forms.Splitter { Name = "splitterMap", Dock = System.Windows.Forms.DockStyle.Right };
@@ -161,7 +161,7 @@ namespace MPlayer_FormVer
             // panelBottom: Fill child first (children added later are docked first)
             this.panelBottom.Controls.AddRange(new System.Windows.Forms.Control[] {
             this.chartAccel, this.panelInfo, this.panelControls, this.trackBarPlayPosition,
-            this.splitter2, this.panelScope, this.splitter1, this.panelSpeedMeter});
+            this.splitterScope, this.panelScope, this.splitterSpeedMeter, this.panelSpeedMeter});
             this.trackBarPlayPosition.MouseDown += this.TrackBarPlayPosition_MouseDown;
             this.trackBarPlayPosition.MouseUp += this.TrackBarPlayPosition_MouseUp;
             this.panelControls.Controls.AddRange(new System.Windows.Forms.Control[] {
@@ -173,8 +173,8 @@ namespace MPlayer_FormVer
             this.buttonSpeed.MouseUp += this.ButtonSpeed_MouseUp;
             // panelInfo: G and speed values above the chart, in one row
             this.panelInfo.Controls.AddRange(new System.Windows.Forms.Control[] {
-            this.label3, this.labelGXInfo, this.label2, this.labelGYInfo,
-            this.label1, this.labelGZInfo, this.labelSpeedInfo});
+            this.labelGXLegend, this.labelGXInfo, this.labelGYLegend, this.labelGYInfo,
+            this.labelGZLegend, this.labelGZInfo, this.labelSpeedInfo});
             foreach (System.Windows.Forms.Control label in this.panelInfo.Controls)
             {
                 label.AutoSize = true;
@@ -220,10 +220,10 @@ namespace MPlayer_FormVer
             picCIBrkOn, picCIBrkOff, picCIBakOn, picCIBakOff, picBoxSpeedMeter, picboxScope;
         internal MPlayer_FormVer.Plugin.AdasTrackBar trackBarPlayPosition;
         internal System.Windows.Forms.Button buttonPlay, buttonStop, buttonSpeed, buttonScale, buttonShowMap;
-        internal System.Windows.Forms.Label labelTimeDisplay, label_PlayState, label1, label2, label3,
+        internal System.Windows.Forms.Label labelTimeDisplay, label_PlayState, labelGZLegend, labelGYLegend, labelGXLegend,
             labelGXInfo, labelGYInfo, labelGZInfo, labelSpeedInfo, lineOnChart;
         internal System.Windows.Forms.DataVisualization.Charting.Chart chartAccel;
-        internal System.Windows.Forms.Splitter splitter1, splitter2, splitterMap, splitterButtonMap;
+        internal System.Windows.Forms.Splitter splitterSpeedMeter, splitterScope, splitterMap, splitterButtonMap;
         internal System.Windows.Forms.FolderBrowserDialog folderDialog;
     }
 }

@@ -60,24 +60,24 @@ namespace MPlayer_FormVer {
         /// <summary>
         /// ビデオファイルのパスからそのファイルのDCFInfoを得る
         /// </summary>
-        public DCFInfo GetVideoDCFInfo(string failepath) {
+        public DCFInfo GetVideoDCFInfo(string filePath) {
             // Throws KeyNotFoundException when the path is not in the list. Callers must pass a
             // path that was loaded.
-            return videoLists[failepath];
+            return videoLists[filePath];
         }
 
         /// <summary>
         /// 画像ファイルのパスからそのファイルのDCFInfoを得る
         /// </summary>
-        public DCFInfo GetPictureDCFInfo(string failepath) {
+        public DCFInfo GetPictureDCFInfo(string filePath) {
             // Same rule as for videos: the path must already be in pictureLists.
-            return pictureLists[failepath];
+            return pictureLists[filePath];
         }
         /// <summary>
         /// CEDに関するデータを取得
         /// </summary>
         /// <param name="fileName_"></param>
-        private void GettDataOfCurrentCED(string fileName_) {
+        private void GetDataOfCurrentCED(string fileName_) {
             var infoFilePath = "";
             // Without a DCFInfo there is no info path to match against. Nothing is cleared in that
             // case, so the previous chart stays.
@@ -178,11 +178,11 @@ namespace MPlayer_FormVer {
                 chartAccel.Series[3].Points.Add(new DataPoint(0, chd.Speed));
             }
 
-            var xMaxAbs = Math.Abs(xMin);
-            var yMaxAbs = Math.Abs(yMin);
-            var zMaxAbs = Math.Abs(zMin);
+            var xMinAbs = Math.Abs(xMin);
+            var yMinAbs = Math.Abs(yMin);
+            var zMinAbs = Math.Abs(zMin);
 
-            var maxVal = new List<Double> { xMaxBuf, yMaxBuf, zMaxBuf, xMaxAbs, yMaxAbs, zMaxAbs }.Max();
+            var maxVal = new List<Double> { xMaxBuf, yMaxBuf, zMaxBuf, xMinAbs, yMinAbs, zMinAbs }.Max();
 
             var setAccelMax = new Action<Double>((d) => {
                 if (maxVal <= d) {
@@ -288,7 +288,7 @@ namespace MPlayer_FormVer {
         private void SetLabelInfo(ChartData chData) {
             this.labelGXInfo.AutoSize = this.labelGYInfo.AutoSize = this.labelGZInfo.AutoSize = true;
 
-            label3.Visible = label2.Visible = label1.Visible = false;
+            labelGXLegend.Visible = labelGYLegend.Visible = labelGZLegend.Visible = false;
             
             if (chData == null) {
                 this.labelGXInfo.Text = this.labelGYInfo.Text
@@ -307,17 +307,17 @@ namespace MPlayer_FormVer {
         /// </summary>
         /// <param name="speed"></param>
         private void DrawSpeedMeter(double speed) {
-            Bitmap meterBmps;
+            Bitmap meterBmp;
             // SpeedUnit true selects the second dial face; false selects the first.
             if (Settings.SpeedUnit)
-                meterBmps = speedMeterBmps[1];
+                meterBmp = speedMeterBmps[1];
             else
-                meterBmps = speedMeterBmps[0];
+                meterBmp = speedMeterBmps[0];
             
             // Needle angle is (speed - 90) / 180 * 270, capped at 270. Speed 0 gives -135, 90
             // gives 0, 180 gives 135, and anything from 270 up stays at 270.
             using (var rotatedNeedle = MPlayer_FormVer.Drawling.ImageProcess.RotateBmp(speedNeedleBmp,Math.Min(270, (float)(speed - 90) / 180 * 270))) {
-                using (var speedVal = new Bitmap(meterBmps.Width, meterBmps.Height)) {
+                using (var speedVal = new Bitmap(meterBmp.Width, meterBmp.Height)) {
                     using (Graphics g = Graphics.FromImage(speedVal)) {
                         using (GraphicsPath myPath = new GraphicsPath()) {
                             using (Font font = new Font("Arial", 21.24f, FontStyle.Regular)) {
@@ -327,7 +327,7 @@ namespace MPlayer_FormVer {
                                     var strSize = g.MeasureString(str, font);
                                     g.DrawString(str, font, Brushes.White, new Point((int)((speedVal.Width - strSize.Width) / 2), (int)((speedVal.Height - strSize.Height)/ 2) + 1));
                                     var previous = picBoxSpeedMeter.Image;
-                                    picBoxSpeedMeter.Image = ImageProcess.OverlayBmp(meterBmps, new[] { rotatedNeedle, speedVal });
+                                    picBoxSpeedMeter.Image = ImageProcess.OverlayBmp(meterBmp, new[] { rotatedNeedle, speedVal });
                                     previous?.Dispose();
                                 }
                             }
@@ -548,7 +548,7 @@ namespace MPlayer_FormVer {
             int radius = 2;
 
             // Eight points cut each corner by 2 pixels, giving a rectangle with bevelled corners.
-            Point[] ponts = {
+            Point[] points = {
 									new Point(r.Left,r.Top + radius),
 									new Point(r.Left + radius,r.Top),
 									new Point(r.Right - radius,r.Top),
@@ -568,7 +568,7 @@ namespace MPlayer_FormVer {
 						  };
 
 
-            GraphicsPath path = new GraphicsPath(ponts, types);
+            GraphicsPath path = new GraphicsPath(points, types);
             picCIWkLOn.Region
                 = picCIWkROn.Region
                 = picCIBrkOn.Region
@@ -877,9 +877,9 @@ namespace MPlayer_FormVer {
         /// <summary>
         /// 再生ファイルが変わったら CED を読み込み、プレイリストの行を選ぶ
         /// </summary>
-        private void WMP_MediaChange(object sender, EventArgs e) {
+        private void Player_MediaChanged(object sender, EventArgs e) {
             if (player.CurrentFile != previousFilePath) {
-                GettDataOfCurrentCED(player.CurrentFile);
+                GetDataOfCurrentCED(player.CurrentFile);
                 previousFilePath = player.CurrentFile;
                 chartIndex = -1;
             }
@@ -892,16 +892,16 @@ namespace MPlayer_FormVer {
             }
         }
 
-        private void WMP_StatusChange(object sender, EventArgs e) {
+        private void Player_StatusChanged(object sender, EventArgs e) {
             label_PlayState.Text = player.PlayState.ToString();
         }
 
-        private void MediaErrorOccured(object sender, ErrorEventArgs e) {
-            Log.Write("MediaErrorOccured {0}", e.GetException());
+        private void Player_MediaErrorOccurred(object sender, ErrorEventArgs e) {
+            Log.Write("Player_MediaErrorOccurred {0}", e.GetException());
             label_PlayState.Text = Properties.Resources.STRING_NO_FILE;
         }
 
-        private void WMP_DoubleClicked(object sender, EventArgs e) {
+        private void Player_DoubleClicked(object sender, EventArgs e) {
             WindowState = WindowState == FormWindowState.Maximized ? FormWindowState.Normal : FormWindowState.Maximized;
         }
 

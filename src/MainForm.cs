@@ -148,7 +148,7 @@ namespace MPlayer_FormVer
             foreach (var item in new List<Control> { 
                 comboBox_Drives, buttonShowMap,
                 label_PlayState, labelGXInfo, labelGYInfo, labelGZInfo, labelSpeedInfo, labelTimeDisplay,
-                label3, label2, label1
+                labelGXLegend, labelGYLegend, labelGZLegend
             })
             {
                 item.Font = new Font(item.Font.Name, item.Font.Size * FontMulti);
@@ -247,7 +247,7 @@ namespace MPlayer_FormVer
             // Changing the unit later does not relabel the chart here.
             gui.Chart.SetChart(ref chartAccel, new List<string> { Properties.Resources.STRING_G,
                 Settings.SpeedUnit ? Properties.Resources.STRING_SP_MILE : Properties.Resources.STRING_SP },
-                new List<Label> { labelGXInfo, labelGYInfo, labelGZInfo, labelSpeedInfo, label3, label2, label1 }, lineOnChart);
+                new List<Label> { labelGXInfo, labelGYInfo, labelGZInfo, labelSpeedInfo, labelGXLegend, labelGYLegend, labelGZLegend }, lineOnChart);
 
             Log.Write("Chart setting OK");
 
@@ -296,10 +296,10 @@ namespace MPlayer_FormVer
 
             player = new VideoPlayer(panel_MediaPlayer, pmode);
             player.Volume = settings.Volume;
-            player.MediaChanged += this.WMP_MediaChange;
-            player.StatusChanged += this.WMP_StatusChange;
-            player.MediaErrorOccured += this.MediaErrorOccured;
-            player.DoubleClicked += WMP_DoubleClicked;
+            player.MediaChanged += this.Player_MediaChanged;
+            player.StatusChanged += this.Player_StatusChanged;
+            player.MediaErrorOccurred += this.Player_MediaErrorOccurred;
+            player.DoubleClicked += Player_DoubleClicked;
             Log.Write("Media Palyer setting OK");
 
             // Initialize Play list
@@ -323,8 +323,8 @@ namespace MPlayer_FormVer
 
             // Initialize GUI
             panelScope.Visible = false;
-            splitter1.Visible = false;
-            splitter2.Visible = false;
+            splitterSpeedMeter.Visible = false;
+            splitterScope.Visible = false;
             buttonScale.Visible = false;
             HideMapPanel();
             

@@ -15,7 +15,7 @@ namespace MPlayer_FormVer {
 
         public event EventHandler MediaChanged;
         public event EventHandler StatusChanged;
-        public event EventHandler<ErrorEventArgs> MediaErrorOccured;
+        public event EventHandler<ErrorEventArgs> MediaErrorOccurred;
         public event EventHandler DoubleClicked;
 
         public List<string> PlayList { get; } = new List<string>();
@@ -61,7 +61,7 @@ namespace MPlayer_FormVer {
                 graph = new FilterGraph(Decrypt.Open(CurrentFile)) { Rate = rate, Volume = volume };
             } catch (Exception e) {
                 SetState(PLAYSTATE.UNLOAD);
-                MediaErrorOccured?.Invoke(this, new ErrorEventArgs(e));
+                MediaErrorOccurred?.Invoke(this, new ErrorEventArgs(e));
                 return;
             }
             graph.Run();
