@@ -19,7 +19,7 @@ namespace MPlayer_FormVer {
 
         private void ResetDatas() {
             // プレイヤ停止
-            if (player.PlayState != VideoPlayer.PLAYSTATE.STOPPED || player.PlayState == VideoPlayer.PLAYSTATE.UNLOAD) {
+            if (player.PlayState != VideoPlayer.PLAYSTATE.STOPPED) {
                 player.Stop();
             }
             // プレイリスト削除
@@ -52,9 +52,7 @@ namespace MPlayer_FormVer {
             // メーターの表示
             this.DrawSpeedMeter(0);
             // チャートの初期表示
-            var chartdt = new ChartData();
-            var cds = new[] {chartdt};
-            this.DrawChart(cds);
+            this.DrawChart(new[] { new ChartData() });
         }
 
         /// <summary>
@@ -96,13 +94,7 @@ namespace MPlayer_FormVer {
             adasData = new ADASData[] {};
             ClearChart();
 
-            var lds = new List<LocationDataSet>();
-            var ldsM = new List<LocationDataSet>();
-            var eds = new List<EventData>();
-            var cds = new List<ChartDataSet>();
-            var ads = new List<ADASDataSet>();
-
-            dataCreate.GetDatasFromDCFInfo(fileName_, ref videoLists, out lds, out ldsM, out cds, out ads, out eds);
+            dataCreate.GetDatasFromDCFInfo(fileName_, ref videoLists, out _, out var ldsM, out var cds, out var ads, out _);
 
             if (File.Exists(infoFilePath)) {
                 labelDCFNo.Text = Path.GetFileName(infoFilePath) + " Found";
@@ -276,7 +268,7 @@ namespace MPlayer_FormVer {
         private void SetTimeDisplay(Double playPosition_, Double mediaLength_) {
             this.labelTimeDisplay.Text = !(mediaLength_ > 0)?
                 "----/--/-- --:--:--"
-                : this.labelTimeDisplay.Text = DataTrans.ToTimeString(playPosition_ / 1000) + "/" + DataTrans.ToTimeString(mediaLength_);
+                : DataTrans.ToTimeString(playPosition_ / 1000) + "/" + DataTrans.ToTimeString(mediaLength_);
 
             this.labelTimeDisplay.Refresh();
         }
@@ -316,21 +308,17 @@ namespace MPlayer_FormVer {
             
             // Needle angle is (speed - 90) / 180 * 270, capped at 270. Speed 0 gives -135, 90
             // gives 0, 180 gives 135, and anything from 270 up stays at 270.
-            using (var rotatedNeedle = MPlayer_FormVer.Drawling.ImageProcess.RotateBmp(speedNeedleBmp,Math.Min(270, (float)(speed - 90) / 180 * 270))) {
+            using (var rotatedNeedle = ImageProcess.RotateBmp(speedNeedleBmp,Math.Min(270, (float)(speed - 90) / 180 * 270))) {
                 using (var speedVal = new Bitmap(meterBmp.Width, meterBmp.Height)) {
                     using (Graphics g = Graphics.FromImage(speedVal)) {
-                        using (GraphicsPath myPath = new GraphicsPath()) {
-                            using (Font font = new Font("Arial", 21.24f, FontStyle.Regular)) {
-                                using (var pen = new Pen(Brushes.DarkBlue,2)) {
-                                    // 速度を中央に描画
-                                    var str = ((int)speed).ToString();
-                                    var strSize = g.MeasureString(str, font);
-                                    g.DrawString(str, font, Brushes.White, new Point((int)((speedVal.Width - strSize.Width) / 2), (int)((speedVal.Height - strSize.Height)/ 2) + 1));
-                                    var previous = picBoxSpeedMeter.Image;
-                                    picBoxSpeedMeter.Image = ImageProcess.OverlayBmp(meterBmp, new[] { rotatedNeedle, speedVal });
-                                    previous?.Dispose();
-                                }
-                            }
+                        using (Font font = new Font("Arial", 21.24f, FontStyle.Regular)) {
+                            // 速度を中央に描画
+                            var str = ((int)speed).ToString();
+                            var strSize = g.MeasureString(str, font);
+                            g.DrawString(str, font, Brushes.White, new Point((int)((speedVal.Width - strSize.Width) / 2), (int)((speedVal.Height - strSize.Height)/ 2) + 1));
+                            var previous = picBoxSpeedMeter.Image;
+                            picBoxSpeedMeter.Image = ImageProcess.OverlayBmp(meterBmp, new[] { rotatedNeedle, speedVal });
+                            previous?.Dispose();
                         }
                     }
                 }
@@ -528,7 +516,7 @@ namespace MPlayer_FormVer {
             // Settings are written before the new process starts, so the new instance reads the
             // updated language and unit.
             new XmlParser().WriteXml(Settings);
-            using (var process = new System.Diagnostics.Process()) {
+            using (var process = new Process()) {
                 // Disposing the Process object only releases its handle; the started instance
                 // keeps running.
                 process.StartInfo.FileName = Application.ExecutablePath;

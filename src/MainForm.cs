@@ -1,26 +1,19 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.Concurrent;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using MPlayer_FormVer;
 using MPlayer_FormVer.DataClass;
 using MPlayer_FormVer.DataProcessing;
 using MPlayer_FormVer.ChildForms;
 using MPlayer_FormVer.Drawling;
 using System.Globalization;
 using System.Threading;
-using WMPLib;
 using System.IO;
-using System.Data;
-using Ionic.Zip;
 using System.Linq;
-using System.Xml.Serialization;
 using System.Net.NetworkInformation;
-using Microsoft.Win32;
 
 namespace MPlayer_FormVer
 {
@@ -184,20 +177,9 @@ namespace MPlayer_FormVer
 
             Thread.CurrentThread.CurrentUICulture = cultInfo;
             settings.LCID = Thread.CurrentThread.CurrentUICulture.LCID;
-            var deItem = deMenuItem;
-            var itItem = itMenuItem;
-            var fiItem = fiMenuItem;
-            var czItem = czMenuItem;
-            var svItem = svMenuItem;
-            var ptItem = ptMenuItem;
-            var neItem = neMenuItem;
-            var ruItem = ruMenuItem;
-            var plItem = plMenuItem;
             nbMenuItem.Visible = huMenuItem.Visible = false;
-            {
-                plItem.Visible = ruItem.Visible = neItem.Visible = ptItem.Visible = svItem.Visible =
-                    czItem.Visible = fiItem.Visible = itItem.Visible = deItem.Visible = false;
-            }
+            plMenuItem.Visible = ruMenuItem.Visible = neMenuItem.Visible = ptMenuItem.Visible = svMenuItem.Visible =
+                czMenuItem.Visible = fiMenuItem.Visible = itMenuItem.Visible = deMenuItem.Visible = false;
             Log.Write("Language & CultureInfo OK");
 
             //Regist Message for HIDE Window
@@ -656,7 +638,7 @@ namespace MPlayer_FormVer
             isLoadWaiting = true;
 
             BackgroundWorkerCulture workerWait = 
-                new BackgroundWorkerCulture(System.Threading.Thread.CurrentThread.CurrentCulture, System.Threading.Thread.CurrentThread.CurrentUICulture);
+                new BackgroundWorkerCulture(Thread.CurrentThread.CurrentCulture, Thread.CurrentThread.CurrentUICulture);
             workerWait.WorkerSupportsCancellation = true;
             workerWait.DoWork += BGLoadWaiting;
             workerWait.RunWorkerAsync();

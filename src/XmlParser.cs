@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Runtime.Serialization;
-using System.Runtime.Serialization.Json;
 
 namespace MPlayer_FormVer{
 	/// <summary>
@@ -29,7 +28,7 @@ namespace MPlayer_FormVer{
 				DataContractSerializer ser = new DataContractSerializer(typeof(Settings));
 
 				//Read file stream
-				using (System.IO.FileStream fs = System.IO.File.OpenRead(xmlFilePath)){
+				using (FileStream fs = File.OpenRead(xmlFilePath)){
 					// DataContractSerializer does not run the Settings constructor, so any member
 					// absent from the file is left at its CLR default (null, 0, false) rather than
 					// the defaults set there.
@@ -55,7 +54,7 @@ namespace MPlayer_FormVer{
 				DataContractSerializer ser = new DataContractSerializer(typeof(Settings));
 
 				//Write file stream
-				using (System.IO.FileStream fs = new System.IO.FileStream(xmlFilePath, System.IO.FileMode.Create, System.IO.FileAccess.Write)){
+				using (FileStream fs = new FileStream(xmlFilePath, FileMode.Create, FileAccess.Write)){
 					ser.WriteObject(fs, sp);
 				}
 
@@ -90,19 +89,16 @@ namespace MPlayer_FormVer{
 				LogOut = DefaultLogOut;
 
 				//Windows7以前ならDSP、8以降ならWMPモードに設定
-				int mode;
 				if (Environment.OSVersion.Version.Major < 6){
-					mode = 0;
+					PlayerMode = PLAYERMODE.DSP;
 				}else{
 					// Major 6 covers Vista (6.0) and Windows 7 (6.1), which get DSP; 6.2 and
 					// later, and any major above 6, fall to WMP.
 					if (Environment.OSVersion.Version.Major == 6 && Environment.OSVersion.Version.Minor < 2)
-						mode = 0;
+						PlayerMode = PLAYERMODE.DSP;
 					else
-						mode = 1;
+						PlayerMode = PLAYERMODE.WMP;
 				}
-				// The cast relies on the declared order of PLAYERMODE: 0 is DSP and 1 is WMP.
-				PlayerMode = (PLAYERMODE)mode;
 			}
 
 			/// <summary>
@@ -119,7 +115,7 @@ namespace MPlayer_FormVer{
 
 			public readonly int DefaultMaxThumbCache = 5000;
 
-			public readonly bool DefaultSpeedUnit = Convert.ToBoolean(0);
+			public readonly bool DefaultSpeedUnit = false;
 			public readonly int DefaultVolume = 50;
 
 		
@@ -166,9 +162,6 @@ namespace MPlayer_FormVer{
 
 			#endregion Getter / Setter
 
-			/// <summary>
-			/// Reordering these members changes the value chosen by the cast in the constructor.
-			/// </summary>
 			public enum PLAYERMODE{
 				DSP,
 				WMP,
