@@ -238,7 +238,7 @@ namespace MPlayer_FormVer {
             }
             // Setting the same grey for both gradient colors, with no gradient style, gives a flat
             // empty background.
-            chartAccel.ChartAreas[0].BackColor = chartAccel.ChartAreas[0].BackSecondaryColor = Color.FromArgb(66, 66, 66);
+            chartAccel.ChartAreas[0].BackColor = chartAccel.ChartAreas[0].BackSecondaryColor = GUISetting.Dark;
             chartAccel.ChartAreas[0].BackGradientStyle = GradientStyle.None;
             lineOnChart.Visible = false;
 

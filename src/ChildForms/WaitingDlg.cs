@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
+using MPlayer_FormVer.Drawling;
 
 namespace MPlayer_FormVer.ChildForms {
     /// <summary>
@@ -14,7 +15,7 @@ namespace MPlayer_FormVer.ChildForms {
             ShowInTaskbar = false;
             TopMost = true;
             Size = new Size(360, 80);
-            BackColor = Color.FromArgb(66, 66, 66);
+            BackColor = GUISetting.Dark;
             Controls.Add(label);
         }
 
